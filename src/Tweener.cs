@@ -2,7 +2,6 @@ using System;
 using quavevio.timeline;
 using quavevio.ui;
 using quavevio.ui.settings;
-using TouchScript.Gestures;
 using UnityEngine;
 using quavevio.lib;
 using quavevio.admin;

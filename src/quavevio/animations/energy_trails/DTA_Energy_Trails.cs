@@ -1,4 +1,4 @@
-using DTUI;
+using quavevio.utils;
 using System;
 using System.Collections;
 using System.Collections.Generic;

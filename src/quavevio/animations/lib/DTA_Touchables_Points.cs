@@ -1,4 +1,3 @@
-using DTUI;
 using UnityEngine;
 using quavevio.animation;
 using TouchScript;

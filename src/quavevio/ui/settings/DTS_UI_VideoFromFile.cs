@@ -46,7 +46,7 @@ namespace quavevio.ui.settings
         public void browse()
         {
             var openFileDialog = new OpenFileDialog();
-            openFileDialog.InitialDirectory = Application.dataPath;
+            openFileDialog.InitialDirectory = UnityEngine.Application.dataPath;
             if (settingsItem != null && settingsItem.value != null)
             {
                 // The dialog opens in the folder of the current path; with "C:/a/b.mp4" the cut is
