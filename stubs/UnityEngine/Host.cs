@@ -47,7 +47,7 @@ namespace UnityEngine {
 			if (done || endOfFrame != endFrame >= 0) return false;
 			if (endOfFrame) return endFrame <= Host.frame;
 			if (frame >= Host.frame || Time.time < resumeAt) return false;
-			return waitFor is WWW ? ((WWW) waitFor).isDone : !(waitFor is Coroutine) || ((Coroutine) waitFor).done;
+			return waitFor is WWW ? ((WWW) waitFor).WaitDone() : !(waitFor is Coroutine) || ((Coroutine) waitFor).done;
 		}
 	}
 

@@ -206,7 +206,7 @@ namespace UnityEngine {
 		public static void Quit() { Host.Quit(); }
 	}
 
-	// A real GET (http or file) off the main thread; a coroutine that yields it waits for its end.
+	// A real GET (http or file) off the main thread.
 	public class WWW {
 		readonly string url;
 		readonly Task<byte[]> download;
@@ -217,6 +217,8 @@ namespace UnityEngine {
 		}
 
 		public bool isDone { get { return download.IsCompleted; } }
+		// The frames here don't run in real time: a coroutine that yields the request waits for its end.
+		internal bool WaitDone() { return ((IAsyncResult) download).AsyncWaitHandle.WaitOne(); }
 		public string error { get { return isDone && download.IsFaulted ? download.Exception.GetBaseException().Message : null; } }
 		public string text { get { return isDone && !download.IsFaulted ? System.Text.Encoding.UTF8.GetString(download.Result) : null; } }
 		public MovieTexture movie { get { return new MovieTexture { name = Path.GetFileName(new Uri(url).LocalPath) }; } }
