@@ -19,7 +19,7 @@ public class PoolBall : MonoBehaviour {
 			Collider[] c = Physics.OverlapSphere (transform.position,GetComponent<SphereCollider>().radius);
 			bool b = false;
 			foreach (Collider collider in c) {
-				if(collider.transform.GetComponent<PoolBall>()!=null){
+				if(collider.gameObject != gameObject && collider.transform.GetComponent<PoolBall>()!=null){
 					b = true;break;
 				}
 			}
