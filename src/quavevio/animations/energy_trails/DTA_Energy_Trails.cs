@@ -275,11 +275,6 @@ namespace quavevio.animations.energy_trails
           prefabCached.gameObject.SetActive(visible);
         }
 
-        //change visibility for other gameobjects
-        foreach (GameObject go in cachePrefabs[id].listOtherElement)
-        {
-          go.SetActive(visible);
-        }
 
       }
     }
