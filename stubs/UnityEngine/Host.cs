@@ -72,6 +72,7 @@ namespace UnityEngine {
 		internal static string pendingScene;
 		static List<PointerEvent> nextPointerEvents = new List<PointerEvent>();
 		static HashSet<KeyCode> nextKeys = new HashSet<KeyCode>();
+		static double time, unscaledTime;
 
 		public static bool hasQuit { get { return quitting; } }
 
@@ -88,6 +89,7 @@ namespace UnityEngine {
 			quitting = false;
 			pendingScene = null;
 			Time.time = Time.unscaledTime = 0;
+			time = unscaledTime = 0;
 			Time.timeScale = 1;
 			Input.mouseHeld = false;
 			Application.dataPath = dataPath;
@@ -113,9 +115,11 @@ namespace UnityEngine {
 
 		public static void Frame() {
 			frame++;
-			Time.unscaledTime += 1 / 60f;
+			unscaledTime += 1 / 60.0;
+			time += Time.timeScale / 60.0;
+			Time.unscaledTime = (float) unscaledTime;
 			Time.deltaTime = Time.timeScale / 60f;
-			Time.time += Time.deltaTime;
+			Time.time = (float) time;
 			Input.keysDown = nextKeys;
 			nextKeys = new HashSet<KeyCode>();
 			PointerEvents = nextPointerEvents;
