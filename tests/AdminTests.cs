@@ -133,8 +133,12 @@ public class AdminTests : Scene {
 		timer.Tick += (s, e) => {
 			timer.Stop();
 			Form dialog = System.Windows.Forms.Application.OpenForms[0];
-			dialog.Controls.OfType<ComboBox>().First(c => c.Focused).Text = picked;
-			dialog.AcceptButton.PerformClick();
+			try {
+				dialog.Controls.OfType<ComboBox>().First(c => c.Focused).Text = picked;
+				dialog.AcceptButton.PerformClick();
+			} catch (Exception) {
+				dialog.Close();
+			}
 		};
 		timer.Start();
 		row.browse();
