@@ -89,6 +89,25 @@ public class AdminTests : Scene {
 	}
 
 	[Test]
+	public void RowsReusedByARebuildEditTheirNewItem() {
+		Send(Title("Big Bang2"), "moveUp");
+		Run("wait 0.2");
+		Send(Title("Big Bang2"), "toggle", "true");
+		Set(Row<DTS_UI_Int>("big_bang_1", "Particle Count"), "33");
+		Assert.That(BigBang.particle_count.value, Is.EqualTo(33));
+	}
+
+	[Test]
+	public void NewInstancesTakeAnUnusedId() {
+		Send(Title("Energy Trails1"), "delete");
+		Run("wait 0.2");
+		Find<Timeline>().addNewAnimInstance(1);
+		Find<Timeline>().addNewAnimInstance(0);
+		Run("wait 0.2");
+		CollectionAssert.AreEqual(new[] { "Big Bang2", "Big Bang3", "Energy Trails4" }, Blocks());
+	}
+
+	[Test]
 	public void IntRangeRowSetsTheWholePartAndMarksDirty() {
 		var item = new DTS_Int_Range { item_name = "Count", valueMin = 2, valueMax = 9, value = 4 };
 		DTS_UI template = Ui.settingsItems.First(m => m is DTS_UI_Int_Range);

@@ -94,8 +94,17 @@ public class PlayerTests : Scene {
 		Assert.That(cubes.All(c => System.Math.Abs(Vector3.Distance(c.transform.position, burst.transform.position) - 15) < 0.01f));
 		Run("touch up 1 1060 540", "wait 0.5");
 		Assert.That(burst == null && bb.cachePrefabs.Count == 0);
-		Run("key LeftArrow", "wait 0.1");
-		Assert.That(Time.timeScale, Is.EqualTo(1));
+		Run("touch down 2 960 540", "wait 0.2", "key LeftArrow", "wait 0.05");
+		Assert.That(bb != null && Find<DTA_Energy_Trails>() == null, "the burst implodes first");
+		Run("wait 0.5");
+		Assert.That(Find<DTA_Energy_Trails>() != null && Time.timeScale == 1);
+	}
+
+	[Test]
+	public void SettingsSavedForAnotherAnimationGiveFreshOnes() {
+		Ui.dictSettings["energy_trails_0"] = Ui.dictSettings["big_bang_1"];
+		Run("send AdminScreen play", "wait 0.2");
+		Assert.That(Find<DTA_Energy_Trails>().cameraTrail.orthographicSize, Is.EqualTo(4), "the default size 3, mirrored");
 	}
 
 	[Test]
