@@ -43,7 +43,6 @@ namespace UnityEngine {
 				if (instance == null) instance = sharedMaterial == null ? new Material() : new Material(sharedMaterial);
 				return instance;
 			}
-			set { instance = value; }
 		}
 	}
 
@@ -67,8 +66,8 @@ namespace UnityEngine {
 		public void SetTexture(string propertyName, Texture texture) { textures[propertyName] = texture; }
 	}
 
-	public enum TextureFormat { ARGB32, RGBA32 }
-	public enum FilterMode { Point, Bilinear, Trilinear }
+	public enum TextureFormat { ARGB32 }
+	public enum FilterMode { Point, Bilinear }
 
 	public class Texture : Object {
 		public int width, height;

@@ -113,7 +113,7 @@ namespace UnityEngine {
 			quitting = true;
 		}
 
-		public static void Frame() {
+		static void Frame() {
 			frame++;
 			unscaledTime += 1 / 60.0;
 			time += Time.timeScale / 60.0;
@@ -212,7 +212,7 @@ namespace UnityEngine {
 			throw new ArgumentException("unknown command " + w[0]);
 		}
 
-		public static GameObject Find(string target) {
+		static GameObject Find(string target) {
 			GameObject found = target.StartsWith("#")
 				? objects.FirstOrDefault(o => "#" + o.id == target)
 				: objects.Where(o => o.name == target).OrderBy(o => o.activeInHierarchy ? 0 : 1).FirstOrDefault();

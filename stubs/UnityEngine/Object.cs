@@ -26,7 +26,6 @@ namespace UnityEngine {
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public override bool Equals(object other) { return ReferenceEquals(this, other) || (other == null && destroyed); }
 		public override int GetHashCode() { return id; }
-		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		public static Object Instantiate(Object original) {
 			GameObject source = original is Component ? ((Component) original).gameObject : original as GameObject;
@@ -111,7 +110,6 @@ namespace UnityEngine {
 		public string tag = "Untagged";
 		readonly Transform transformField;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) {
 			this.name = name;
 			Host.objects.Add(this);
@@ -240,7 +238,7 @@ namespace UnityEngine {
 			set { localPosition = parentField == null ? value : value - parentField.position; }
 		}
 
-		public Transform parent { get { return parentField; } set { SetParent(value); } }
+		public Transform parent { get { return parentField; } }
 		public int childCount { get { return children.Count; } }
 
 		public void SetParent(Transform p) { SetParent(p, true); }

@@ -12,13 +12,10 @@ namespace UnityEngine {
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
-		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-		public override string ToString() { return string.Format(Host.Invariant, "({0:F1}, {1:F1})", x, y); }
 	}
 
 	public struct Vector3 {
 		public float x, y, z;
-		public Vector3(float x, float y) : this(x, y, 0) { }
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
@@ -39,7 +36,6 @@ namespace UnityEngine {
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-		public static Vector3 operator *(float d, Vector3 a) { return a * d; }
 		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
 		public override string ToString() { return string.Format(Host.Invariant, "({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 	}
@@ -128,7 +124,7 @@ namespace UnityEngine {
 		public static float unscaledTime { get; internal set; }
 	}
 
-	public enum KeyCode { None, Return, Escape, Space, UpArrow, DownArrow, RightArrow, LeftArrow }
+	public enum KeyCode { Return, Escape, Space, UpArrow, DownArrow, RightArrow, LeftArrow }
 
 	public static class Input {
 		internal static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
@@ -216,11 +212,10 @@ namespace UnityEngine {
 			download = Task.Run(() => new WebClient().DownloadData(url));
 		}
 
-		public bool isDone { get { return download.IsCompleted; } }
 		// The frames here don't run in real time: a coroutine that yields the request waits for its end.
 		internal bool WaitDone() { return ((IAsyncResult) download).AsyncWaitHandle.WaitOne(); }
-		public string error { get { return isDone && download.IsFaulted ? download.Exception.GetBaseException().Message : null; } }
-		public string text { get { return isDone && !download.IsFaulted ? System.Text.Encoding.UTF8.GetString(download.Result) : null; } }
+		public string error { get { return download.IsFaulted ? download.Exception.GetBaseException().Message : null; } }
+		public string text { get { return download.IsCompleted && !download.IsFaulted ? System.Text.Encoding.UTF8.GetString(download.Result) : null; } }
 		public MovieTexture movie { get { return new MovieTexture { name = Path.GetFileName(new Uri(url).LocalPath) }; } }
 	}
 }
