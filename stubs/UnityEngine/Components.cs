@@ -30,7 +30,9 @@ namespace UnityEngine {
 			return transform.position + new Vector3((position.x - screenWidth / 2f) * unit, (position.y - screenHeight / 2f) * unit, position.z);
 		}
 
-		internal override string Describe() { return "camera size " + orthographicSize.ToString("0.##", Host.Invariant); }
+		internal override string Describe() {
+			return orthographic ? "camera size " + orthographicSize.ToString("0.##", Host.Invariant) : "camera fov " + fieldOfView;
+		}
 	}
 
 	public class Renderer : Component {

@@ -170,8 +170,12 @@ namespace UnityEngine {
 				if (m == null) continue;
 				ParameterInfo[] ps = m.GetParameters();
 				object[] args = ps.Length == 0 ? null : new[] { value is string && ps[0].ParameterType != typeof(string) ? Convert.ChangeType(value, ps[0].ParameterType) : value };
-				m.Invoke(c, args);
 				received = true;
+				try {
+					m.Invoke(c, args);
+				} catch (TargetInvocationException e) {
+					Debug.LogException(e.InnerException);
+				}
 			}
 			if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}

@@ -17,7 +17,7 @@ namespace UnityEngine.UI {
 	public class Text : MonoBehaviour {
 		public string text = string.Empty;
 		public Color color = Color.white;
-		internal override string Describe() { return "text \"" + text + "\""; }
+		internal override string Describe() { return "text \"" + text + "\"" + (color.Equals(Color.white) ? "" : " " + color); }
 	}
 
 	public class Image : MonoBehaviour {
