@@ -41,10 +41,11 @@ namespace TouchScript {
 			var began = new List<ITouch>();
 			var moved = new List<ITouch>();
 			var ended = new List<ITouch>();
+			// A disabled source passes nothing; a touch passed by two sources counts once.
+			bool mousePassed = IsOn(FindObjectOfType<MouseInput>());
+			bool touchPassed = IsOn(FindObjectOfType<Win7TouchInput>()) || IsOn(FindObjectOfType<Win8TouchInput>());
 			foreach (PointerEvent e in Host.PointerEvents) {
-				// A disabled source passes nothing; a touch passed by two sources counts once.
-				bool passed = e.mouse ? IsOn(FindObjectOfType<MouseInput>())
-					: IsOn(FindObjectOfType<Win7TouchInput>()) || IsOn(FindObjectOfType<Win8TouchInput>());
+				bool passed = e.mouse ? mousePassed : touchPassed;
 				string key = (e.mouse ? "mouse" : "finger") + e.finger;
 				TouchPoint t;
 				if (!passed) continue;

@@ -28,32 +28,28 @@ namespace UnityEngine {
 		public override int GetHashCode() { return id; }
 
 		public static Object Instantiate(Object original) {
-			GameObject source = original is Component ? ((Component) original).gameObject : original as GameObject;
-			if (source == null) throw new ArgumentException("Instantiate takes a GameObject or a Component");
 			var map = new Dictionary<Object, Object>();
-			GameObject copy = CopyTree(source, map);
-			foreach (KeyValuePair<Object, Object> kvp in map) {
-				if (kvp.Key is Component) Serializer.CopyFields(kvp.Key, kvp.Value, map);
-			}
-			Lifecycle.Refresh(copy);
+			Lifecycle.Refresh(Copy(original, map));
 			return map[original];
 		}
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
-			GameObject source = original is Component ? ((Component) original).gameObject : (GameObject) original;
-			bool wasActive = source.activeSelf;
-			source.activeSelfField = false;
-			Object copy;
-			try {
-				copy = Instantiate(original);
-			} finally {
-				source.activeSelfField = wasActive;
+			var map = new Dictionary<Object, Object>();
+			GameObject copy = Copy(original, map);
+			copy.transform.position = position;
+			copy.transform.rotation = rotation;
+			Lifecycle.Refresh(copy);
+			return map[original];
+		}
+
+		// The copied hierarchy, not yet awake; map takes each original object to its copy.
+		static GameObject Copy(Object original, Dictionary<Object, Object> map) {
+			GameObject source = original is Component ? ((Component) original).gameObject : original as GameObject;
+			if (source == null) throw new ArgumentException("Instantiate takes a GameObject or a Component");
+			GameObject copy = CopyTree(source, map);
+			foreach (KeyValuePair<Object, Object> kvp in map) {
+				if (kvp.Key is Component) Serializer.CopyFields(kvp.Key, kvp.Value, map);
 			}
-			GameObject go = copy is Component ? ((Component) copy).gameObject : (GameObject) copy;
-			go.transform.position = position;
-			go.transform.rotation = rotation;
-			go.activeSelfField = wasActive;
-			Lifecycle.Refresh(go);
 			return copy;
 		}
 
