@@ -182,7 +182,20 @@ public static class Scenes {
 		videoRow.bgIcon = Make("Preview", videoRow.gameObject).AddComponent<VideoFromFile>();
 		videoRow.bgIcon.targetImage = videoRow.bgIcon.gameObject.AddComponent<RawImage>();
 
-		ui.settingsItems = new DTS_UI[] { intRow, rangeRow, imagesRow, videoRow };
+		var boolRow = (DTS_UI_Bool) Row<DTS_UI_Bool>("BoolRow", prefabs);
+		boolRow.textVariableName = Label("Name", boolRow.gameObject, "");
+		boolRow.toggleValue = Make("Toggle", boolRow.gameObject).AddComponent<Toggle>();
+
+		var floatRow = (DTS_UI_Float_Range) Row<DTS_UI_Float_Range>("FloatRangeRow", prefabs);
+		floatRow.textVariableName = Label("Name", floatRow.gameObject, "");
+		floatRow.slider = Make("Slider", floatRow.gameObject).AddComponent<Slider>();
+
+		var imageRow = (DTS_UI_ImageFromFile) Row<DTS_UI_ImageFromFile>("ImageRow", prefabs);
+		imageRow.textVariableName = Label("Name", imageRow.gameObject, "");
+		imageRow.textFilePath = Make("Path", imageRow.gameObject).AddComponent<InputField>();
+		imageRow.bgIcon = ImageFile("Preview", imageRow.gameObject);
+
+		ui.settingsItems = new DTS_UI[] { intRow, rangeRow, imagesRow, videoRow, boolRow, floatRow, imageRow };
 		var groupRow = (DTS_UI_Horizontal_Group) Row<DTS_UI_Horizontal_Group>("GroupRow", prefabs);
 		groupRow.textVariableName = Label("Name", groupRow.gameObject, "");
 		ui.prefabGroupHorizontal = groupRow;

@@ -1,0 +1,44 @@
+using UnityEngine;
+using quavevio.settings;
+using UnityEngine.UI;
+
+namespace quavevio.ui.settings
+{
+    /// <summary>
+    /// Settings row that edits a bounded number with a slider.
+    /// </summary>
+    public class DTS_UI_Float_Range : DTS_UI
+    {
+        public Text textVariableName;
+        public Slider slider;
+        DTS_Float_Range settingsItem;
+
+        public override string getItemType()
+        {
+            return typeof(DTS_Float_Range).Name;
+        }
+        void Start()
+        {
+            var eventSum = new Slider.SliderEvent();
+            eventSum.AddListener(SubmitName);
+            slider.onValueChanged = eventSum;
+        }
+
+        public override void present(DTS_Item_Base item)
+        {
+            settingsItem = item as DTS_Float_Range;
+            textVariableName.text = item.item_name;
+            // Min and max are set before value so the slider clamps to the item's own range.
+            slider.minValue = settingsItem.valueMin;
+            slider.maxValue = settingsItem.valueMax;
+            slider.value = settingsItem.value;
+        }
+
+        void SubmitName(float arg0)
+        {
+            Debug.Log("submit slider");
+            settingsItem.value = arg0;
+            triggerGotDirty();
+        }
+    }
+}
