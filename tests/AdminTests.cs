@@ -148,20 +148,52 @@ public class AdminTests : Scene {
 
 		string picked = Path.Combine(dataPath, "picked.mp4");
 		File.WriteAllText(picked, "");
+		Pick(picked, row.browse);
+		Assert.That(item.value == picked && row.textFilePath.text == picked && row.bgIcon.targetImage.texture.name == "picked.mp4");
+	}
+
+	// Opens the file dialog through browse and, once it shows, types the file's path and accepts it.
+	static void Pick(string file, Action browse) {
 		var timer = new Timer { Interval = 1000 };
 		timer.Tick += (s, e) => {
 			timer.Stop();
 			Form dialog = System.Windows.Forms.Application.OpenForms[0];
 			try {
-				dialog.Controls.OfType<ComboBox>().First(c => c.Focused).Text = picked;
+				dialog.Controls.OfType<ComboBox>().First(c => c.Focused).Text = file;
 				dialog.AcceptButton.PerformClick();
 			} catch (Exception) {
 				dialog.Close();
 			}
 		};
 		timer.Start();
-		row.browse();
-		Assert.That(item.value == picked && row.textFilePath.text == picked && row.bgIcon.targetImage.texture.name == "picked.mp4");
+		browse();
+	}
+
+	[Test]
+	public void BoolRowIsSavedAndReadBackAfterARestart() {
+		Change("energy_trails_0", "Pool ball", "true");
+		Run("send AdminScreen saveSettings", "wait 0.2");
+		Restart();
+		Run("wait 1");
+		Assert.That(Row<DTS_UI_Bool>("energy_trails_0", "Pool ball").toggleValue.isOn);
+	}
+
+	[Test]
+	public void FloatRangeRowKeepsTheFractionWithinTheRange() {
+		Change("big_bang_1", "Dirt Amount", "0.3");
+		Assert.That(BigBang.dirt_amount.value, Is.EqualTo(0.3f));
+		Change("big_bang_1", "Dirt Amount", "2");
+		Assert.That(BigBang.dirt_amount.value, Is.EqualTo(0.95f));
+	}
+
+	[Test]
+	public void ImageRowTakesAPickedImageThatThePlayerShows() {
+		var row = Row<DTS_UI_ImageFromFile>("energy_trails_0", "Background Image");
+		string picked = Path.Combine(dataPath, "default_images/bb_logo.png");
+		Pick(picked, row.browse);
+		Assert.That(row.textFilePath.text == picked && row.bgIcon.targetImage.sprite.rect.width == 256);
+		Run("send AdminScreen play", "wait 0.2");
+		Assert.That(Find<quavevio.admin.Root>().BG.targetImage.size.x, Is.EqualTo(256));
 	}
 
 	[Test]

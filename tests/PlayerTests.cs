@@ -13,8 +13,6 @@ public class PlayerTests : Scene {
 		Run("wait 1");
 	}
 
-	static DTS_Energy_Trails Trails { get { return (DTS_Energy_Trails) Ui.dictSettings["energy_trails_0"]; } }
-
 	[Test]
 	public void TimelinePlaysEachInstanceForItsDurationAndLoops() {
 		Run("send AdminScreen play", "wait 19.5");
@@ -55,8 +53,8 @@ public class PlayerTests : Scene {
 
 	[Test]
 	public void MeteorsShowAndPoolBallsHideTheLowerFingersTrailsWhileTheyMeet() {
-		Trails.enableBall.value = true;
-		Trails.enablePoolBall.value = true;
+		Change("energy_trails_0", "Meteors", "true");
+		Change("energy_trails_0", "Pool ball", "true");
 		Run("send AdminScreen play", "wait 0.2", "touch down 1 960 540", "touch down 2 1000 540", "wait 0.1");
 		DTA_Energy_Trails et = Find<DTA_Energy_Trails>();
 		CTrail lower = et.cachePrefabs[et.cachePrefabs.Keys.Min()].trails[0], higher = et.cachePrefabs[et.cachePrefabs.Keys.Max()].trails[0];
@@ -68,8 +66,8 @@ public class PlayerTests : Scene {
 
 	[Test]
 	public void EnergyTrailsLoadTheirImagesAndMirrorTheSizes() {
-		Trails.size.value = 4;
-		Trails.enableLogo.value = false;
+		Change("energy_trails_0", "Trail size", "4");
+		Change("energy_trails_0", "Enable Logo", "false");
 		Run("send AdminScreen play", "wait 0.2");
 		DTA_Energy_Trails et = Find<DTA_Energy_Trails>();
 		Assert.That(et.cameraTrail.orthographicSize == 3 && et.cameraCustomElements.orthographicSize == 3.5f);
@@ -82,7 +80,7 @@ public class PlayerTests : Scene {
 		var settings = (DTS_Big_Bang) Ui.dictSettings["big_bang_1"];
 		settings.particle_count.value = 5;
 		settings.glow_particle_count.value = 2;
-		settings.enable_center_cube.value = false;
+		Change("big_bang_1", "Enable Center Cube", "false");
 		Run("send AdminScreen play", "wait 0.2", "key RightArrow", "wait 0.2");
 		DTA_Big_Bang bb = Find<DTA_Big_Bang>();
 		Assert.That(Time.timeScale, Is.EqualTo(2));

@@ -66,4 +66,12 @@ public abstract class Scene {
 	protected static T Row<T>(string packageID, string itemName) where T : DTS_UI {
 		return Ui.dict_settings_ui[packageID].dictSettingsUI.First(kv => kv.Key.item_name == itemName).Value as T;
 	}
+
+	// The user expands the instance's block and flips the toggle or moves the slider of the item's row.
+	protected static void Change(string packageID, string itemName, string value) {
+		DTS_UI row = Row<DTS_UI>(packageID, itemName);
+		Send(Title(Ui.dictSettings[packageID].instance_name), "toggle", "true");
+		Run("wait 0.1");
+		if (row is DTS_UI_Bool) Send(row, "toggle", value); else Set(row, value);
+	}
 }
