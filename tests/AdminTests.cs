@@ -152,21 +152,38 @@ public class AdminTests : Scene {
 		Assert.That(item.value == picked && row.textFilePath.text == picked && row.bgIcon.targetImage.texture.name == "picked.mp4");
 	}
 
-	// Opens the file dialog through browse and, once it shows, types the file's path and accepts it.
+	// Opens the file dialog through browse and, once it shows the folder with every image's thumbnail made, types the file's path and accepts it.
+	// Accepting while Mono still makes thumbnails deadlocks the dialog.
 	static void Pick(string file, Action browse) {
-		var timer = new Timer { Interval = 1000 };
+		var timer = new Timer { Interval = 100 };
+		bool ready = false;
 		timer.Tick += (s, e) => {
-			timer.Stop();
 			Form dialog = System.Windows.Forms.Application.OpenForms[0];
 			try {
+				if (!ready) {
+					ready = Thumbnailed(dialog.Controls.OfType<ListView>().First());
+					return;
+				}
+				timer.Stop();
 				dialog.Controls.OfType<ComboBox>().First(c => c.Focused).Text = file;
 				dialog.AcceptButton.PerformClick();
 			} catch (Exception) {
+				timer.Stop();
 				dialog.Close();
 			}
 		};
 		timer.Start();
 		browse();
+	}
+
+	// Reads Mono's own list items: each holds an FSEntry whose Image is set once its thumbnail is made.
+	static bool Thumbnailed(ListView files) {
+		const System.Reflection.BindingFlags inner = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
+		return files.Items.Count > 0 && files.Items.Cast<ListViewItem>().All(item => {
+			object entry = item.GetType().GetProperty("FSEntry", inner).GetValue(item);
+			return !(bool) entry.GetType().GetMethod("IsImageFile", inner).Invoke(entry, null)
+				|| entry.GetType().GetProperty("Image", inner).GetValue(entry) != null;
+		});
 	}
 
 	[Test]
