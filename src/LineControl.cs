@@ -73,7 +73,9 @@ public class LineControl : MonoBehaviour
     foreach (int id in toBeRemoved)
     {
 
-      // An id that was never added throws here.
+      // An id that was never added, or was cleared since, has no point to remove.
+      if (!mapIndex.ContainsKey(id))
+        continue;
       int index_to_remove = mapIndex[id];
 
       foreach (int i in new List<int>(mapIndex.Keys))

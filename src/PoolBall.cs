@@ -26,6 +26,7 @@ public class PoolBall : MonoBehaviour {
 			if(b==false){
 				if (event_overlap_out != null)
 					event_overlap_out (touch_id);
+				check_overlap = false;
 			}
 		}
 	}

@@ -54,8 +54,11 @@ public class TrailControl : MonoBehaviour
   public void removePos(int id)
   {
 
-    // An unknown id throws KeyNotFoundException.
-    Destroy(trails[id].gameObject);
-    trails.Remove(id);
+    // An id that was never added, such as a touch that began before this animation, has no trail.
+    if (trails.ContainsKey(id))
+    {
+      Destroy(trails[id].gameObject);
+      trails.Remove(id);
+    }
   }
 }

@@ -62,6 +62,10 @@ public class PlayerTests : Scene {
 		Assert.That(!lower.gameObject.activeSelf && higher.gameObject.activeSelf);
 		Run("touch move 2 1500 540", "wait 0.1");
 		Assert.That(lower.gameObject.activeSelf, "shown again once they part");
+		Run("touch down 3 1540 540", "wait 0.1", "touch up 2 1500 540", "wait 0.6");
+		Assert.That(et.cachePrefabs.Count, Is.EqualTo(2), "a hidden finger's set is gone when it lifts");
+		Run("touch move 1 1500 540", "wait 0.1", "key RightArrow", "wait 1.5");
+		Assert.That(Find<DTA_Big_Bang>(), Is.Not.Null, "quits while a finger's trails are hidden");
 	}
 
 	[Test]
@@ -108,13 +112,13 @@ public class PlayerTests : Scene {
 	[Test]
 	public void LineConnectJoinsTheFingersAndIsClearedAtOnce() {
 		Find<Timeline>().addNewAnimInstance(2);
-		Run("send AdminScreen play", "wait 0.2", "key LeftArrow", "wait 0.2");
+		Run("send AdminScreen play", "wait 0.2", "touch down 9 100 100", "wait 0.1", "key LeftArrow", "wait 1.5");
 		Run("touch down 1 960 540", "touch down 2 1230 540", "wait 0.1", "touch move 2 1230 810", "wait 0.1");
 		DTA_Line_Connect lc = Find<DTA_Line_Connect>();
 		CollectionAssert.AreEqual(new[] { new Vector3(0, 0, 0), new Vector3(2.5f, 2.5f, 0) }, lc.lineControl.positions);
 		Assert.That(lc.trailControl.GetComponentsInChildren<CTrail>().Length, Is.EqualTo(2));
-		Run("touch up 1 960 540", "wait 0.1");
-		CollectionAssert.AreEqual(new[] { new Vector3(2.5f, 2.5f, 0) }, lc.lineControl.positions);
+		Run("touch up 9 100 100", "touch up 1 960 540", "wait 0.1");
+		CollectionAssert.AreEqual(new[] { new Vector3(2.5f, 2.5f, 0) }, lc.lineControl.positions, "a finger held from before this animation lifts with another");
 		Assert.That(lc.trailControl.GetComponentsInChildren<CTrail>().Length, Is.EqualTo(1));
 		Run("key RightArrow", "wait 0.05");
 		Assert.That(lc == null && Find<DTA_Energy_Trails>() != null);

@@ -219,7 +219,8 @@ namespace quavevio.animations.big_bang
 		void Start ()
 		{
 			// The game speed is doubled while this animation lives. destroy_big_bang_gameobject
-			// restores the saved value, so anything driven by Time runs twice as fast until then.
+			// and OnDestroy restore the saved value, so anything driven by Time runs twice as fast
+			// until then.
 			previousTimeScale = Time.timeScale;
 			Time.timeScale = 2.0f;
 		}
@@ -374,6 +375,7 @@ namespace quavevio.animations.big_bang
 		}
 
 		void OnDestroy(){
+			Time.timeScale = previousTimeScale;
 			bgSprite.destroy ();
 			LogoSprite.destroy ();
 		}

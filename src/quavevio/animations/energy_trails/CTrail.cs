@@ -29,7 +29,7 @@ namespace quavevio.animations.energy_trails
 		}
 
 		public void fadeOutAndDestroy(System.Action destroyDoneHanlder) {
-			if (destroyDoneHanlder != null) {
+			if (destroyDoneHanlder != null && ! isDestroyed) {
 				eventTrailDestroyDone +=  destroyDoneHanlder;
 
 			}
@@ -46,9 +46,9 @@ namespace quavevio.animations.energy_trails
 			
 			}
 			else {
-				// A repeat call fires the event at once, reaching every subscribed handler.
-				if (eventTrailDestroyDone != null) {
-					eventTrailDestroyDone();
+				// A repeat call answers only its own handler, at once.
+				if (destroyDoneHanlder != null) {
+					destroyDoneHanlder();
 				}
 			}
 

@@ -211,9 +211,8 @@ namespace quavevio.animations.energy_trails
       if (cachePrefabs.ContainsKey(id))
       {
         cachePrefabs[id].isDestroyed = true;
-        // The set is only removed from the cache after the last fade callback. Hidden trails are
-        // destroyed straight away and never call back, so a set containing hidden trails stays in
-        // the cache.
+        // The set is removed from the cache once its last trail is gone: a fading trail counts down
+        // in its callback, a hidden trail is destroyed straight away and counts down here.
         int trail_count = cachePrefabs[id].trails.Count;
         foreach (CTrail prefabCached in cachePrefabs[id].trails)
         {
@@ -233,6 +232,7 @@ namespace quavevio.animations.energy_trails
           else
           {
             Destroy(prefabCached.gameObject);
+            trail_count -= 1;
           }
 
 
@@ -241,8 +241,8 @@ namespace quavevio.animations.energy_trails
 
         }
 
-        // This is true while fades are still running, because removal from the cache only happens
-        // in the callback.
+        // The set is still cached here: fades call back later, and a set of hidden trails is
+        // removed below.
         if (cachePrefabs.ContainsKey(id))
         {
           //remove other gameobjects
@@ -252,7 +252,10 @@ namespace quavevio.animations.energy_trails
             Destroy(go, 0.5f);
           }
 
-
+          if (trail_count == 0)
+          {
+            cachePrefabs.Remove(id);
+          }
         }
 
       }
@@ -301,6 +304,17 @@ namespace quavevio.animations.energy_trails
         int trail_count = cachePrefabs[id].trails.Count;
         foreach (CTrail prefabCached in cachePrefabs[id].trails)
         {
+          // A hidden trail can't fade, so it is destroyed at once and counted down here.
+          if (!prefabCached.isDestroyed && !prefabCached.gameObject.activeSelf)
+          {
+            Destroy(prefabCached.gameObject);
+            trail_count -= 1;
+            if (trail_count == 0)
+            {
+              totalToDestroy--;
+            }
+            continue;
+          }
           prefabCached.fadeOutAndDestroy(() =>
           {
             trail_count -= 1;
@@ -321,7 +335,7 @@ namespace quavevio.animations.energy_trails
     }
 
     /// <summary>
-    /// Polls once per frame. If no fade ever calls back, it never finishes.
+    /// Polls once per frame until every set has counted down.
     /// </summary>
     IEnumerator checkTrailDestroyDone()
     {
