@@ -48,10 +48,13 @@ public class AdminTests : Scene {
 
 	[Test]
 	public void DeleteRemovesTheBlockAndItsFile() {
-		Send(Title("Big Bang2"), "delete");
+		Send(Title("Energy Trails1"), "toggle", "true");
+		Send(Title("Energy Trails1"), "delete");
 		Run("wait 0.2");
-		CollectionAssert.AreEqual(new[] { "Energy Trails1" }, Blocks());
-		Assert.That(File.Exists(SettingsFile("big_bang_1")), Is.False);
+		CollectionAssert.AreEqual(new[] { "Big Bang2" }, Blocks());
+		Assert.That(File.Exists(SettingsFile("energy_trails_0")), Is.False);
+		Send(Title("Big Bang2"), "toggle", "true");
+		CollectionAssert.AreEquivalent(Ui.dict_settings_ui["big_bang_1"].dictSettingsUI.Values, Ui.settingsHolder.GetComponentsInChildren<DTS_UI>(), "no row left from the deleted block");
 	}
 
 	[Test]
@@ -82,19 +85,22 @@ public class AdminTests : Scene {
 		DTS_UI_Int row = Row<DTS_UI_Int>("big_bang_1", "Particle Count");
 		Send(Title("Big Bang2"), "toggle", "true");
 		Set(row, "20");
-		Assert.Throws<FormatException>(() => Set(row, "many"));
-		Assert.That(BigBang.particle_count.value, Is.EqualTo(20));
+		Set(row, "many");
+		Assert.That(BigBang.particle_count.value == 20 && row.inputValue.text == "20");
 		Run("send AdminScreen saveSettings", "wait 0.2");
 		Assert.That(((DTS_Big_Bang) quavevio.DTAnimation.loadInstance("big_bang_1")).particle_count.value, Is.EqualTo(20));
 	}
 
 	[Test]
 	public void RowsReusedByARebuildEditTheirNewItem() {
+		Send(Title("Energy Trails1"), "toggle", "true");
+		Run("wait 0.1");
 		Send(Title("Big Bang2"), "moveUp");
 		Run("wait 0.2");
 		Send(Title("Big Bang2"), "toggle", "true");
 		Set(Row<DTS_UI_Int>("big_bang_1", "Particle Count"), "33");
 		Assert.That(BigBang.particle_count.value, Is.EqualTo(33));
+		Assert.That(BigBang.sizeAnim.value, Is.EqualTo(80), "a slider taken from a row of another range");
 	}
 
 	[Test]
@@ -120,6 +126,9 @@ public class AdminTests : Scene {
 		Assert.That(item.value == 6 && dirty);
 		Set(row, "30");
 		Assert.That(item.value, Is.EqualTo(9), "clamped to the item's range");
+		var other = new DTS_Int_Range { item_name = "Other", valueMin = 20, valueMax = 30, value = 25 };
+		row.present(other);
+		Assert.That(other.value, Is.EqualTo(25), "the row reused for an item of another range");
 	}
 
 	[Test]
@@ -248,7 +257,7 @@ public class AdminTests : Scene {
 	}
 
 	[Test]
-	public void UnreadableFilesGiveTheDefaultTimelineOrNoBlock() {
+	public void UnreadableFilesAreKeptAndGiveNoBlock() {
 		File.WriteAllText(SettingsFile("energy_trails_0"), "broken");
 		Restart();
 		Run("wait 1");
@@ -257,6 +266,7 @@ public class AdminTests : Scene {
 		File.WriteAllText(Path.Combine(dataPath, "settings/timeline.dat"), "broken");
 		Restart();
 		Run("wait 1");
-		CollectionAssert.AreEqual(new[] { "Energy Trails1", "Big Bang2" }, Blocks());
+		Assert.That(Blocks(), Is.Empty);
+		Assert.That(File.ReadAllText(Path.Combine(dataPath, "settings/timeline.dat")) == "broken" && File.ReadAllText(SettingsFile("energy_trails_0")) == "broken");
 	}
 }

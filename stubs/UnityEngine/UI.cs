@@ -54,10 +54,14 @@ namespace UnityEngine.UI {
 	public class Slider : MonoBehaviour {
 		public class SliderEvent : UnityEvent<float> { }
 
-		public float minValue;
-		public float maxValue = 1;
+		[SerializeField] float m_MinValue;
+		[SerializeField] float m_MaxValue = 1;
 		[SerializeField] float m_Value;
 		public SliderEvent onValueChanged = new SliderEvent();
+
+		// A new bound clamps the value again.
+		public float minValue { get { return m_MinValue; } set { m_MinValue = value; this.value = m_Value; } }
+		public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; this.value = m_Value; } }
 
 		// Clamped to the range; a change raises onValueChanged.
 		public float value {

@@ -36,7 +36,8 @@ namespace quavevio.os {
 				}
 
 				return null;
-			} catch (Exception) {
+			} catch (Exception e) {
+				UnityEngine.Debug.LogError(e);
 				if (file != null) {
 					file.Close();
 				}

@@ -21,12 +21,13 @@ namespace quavevio.timeline {
 				TimelineData td = (TimelineData) saveLoad.load (makeFilePath());
 				if (td != null) {
 					timelineData = td;
-				} else {
+				} else if (!System.IO.File.Exists(makeFilePath())) {
 					populateTestTimelineData();
 				}
 
 				notifyTimelineUpdated();
-			} catch (Exception) {
+			} catch (Exception e) {
+				Debug.LogError(e);
 			}
 		}
 

@@ -29,9 +29,11 @@ namespace quavevio.ui.settings
             settingsItem = item as DTS_Float_Range;
             textVariableName.text = item.item_name;
             // Min and max are set before value so the slider clamps to the item's own range.
+            // Setting them can clamp the slider and submit into the item, so its value is read first.
+            float value = settingsItem.value;
             slider.minValue = settingsItem.valueMin;
             slider.maxValue = settingsItem.valueMax;
-            slider.value = settingsItem.value;
+            slider.value = value;
         }
 
         void SubmitName(float arg0)

@@ -61,6 +61,7 @@ namespace quavevio.ui.settings
                 }
             }
             Debug.Log(res);
+            openFileDialog.Dispose();
         }
     }
 }

@@ -37,9 +37,15 @@ namespace quavevio.ui.settings
         void Submit(string arg0)
         {
             Debug.Log("submit");
-            // int.Parse throws on empty or non-numeric text, and the value and dirty flag are then
-            // left as they were.
-            settingsItem.value = int.Parse(arg0);
+            int value;
+            // Empty or non-numeric text leaves the value and dirty flag as they were, and the field
+            // shows the value again.
+            if (!int.TryParse(arg0, out value))
+            {
+                inputValue.text = settingsItem.value + String.Empty;
+                return;
+            }
+            settingsItem.value = value;
             triggerGotDirty();
         }
 

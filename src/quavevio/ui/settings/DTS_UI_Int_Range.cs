@@ -30,10 +30,12 @@ namespace quavevio.ui.settings
             settingsItem = item as DTS_Int_Range;
             textVariableName.text = item.item_name;
             // Min and max are set before value so the slider clamps to the item's own range, not
-            // the range of the last item shown.
+            // the range of the last item shown. Setting them can clamp the slider and submit into
+            // the item, so its value is read first.
+            int value = settingsItem.value;
             slider.minValue = settingsItem.valueMin;
             slider.maxValue = settingsItem.valueMax;
-            slider.value = settingsItem.value;
+            slider.value = value;
         }
 
         void SubmitName(float arg0)

@@ -73,6 +73,7 @@ namespace quavevio.ui.settings
                 }
             }
             Debug.Log(res);
+            openFileDialog.Dispose();
         }
     }
 }

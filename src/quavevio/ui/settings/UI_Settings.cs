@@ -91,6 +91,9 @@ namespace quavevio.ui.settings
                                             if (!dict_settings_ui_cache.ContainsKey(ui.GetType().ToString()))
                                                 dict_settings_ui_cache.Add(ui.GetType().ToString(), new List<DTS_UI>());
                                             dict_settings_ui_cache[ui.GetType().ToString()].Add(ui);
+                                            // Group members leave their group row, which may
+                                            // be reused without them.
+                                            ui.transform.SetParent(settingsCacheHolder.transform);
                                         }
                                     }
                                     dict_settings_ui.Clear();
@@ -110,10 +113,11 @@ namespace quavevio.ui.settings
                                         order++;
                                     }
                                 }
-                                catch (Exception)
+                                catch (Exception e)
                                 {
-                                    // Any failure during the rebuild clears the timeline data on
-                                    // the next frame.
+                                    // Any failure during the rebuild is logged and clears the
+                                    // timeline data on the next frame.
+                                    Debug.LogError(e);
                                     StartCoroutine(taskClearCorruptedData());
                                 }
                             };
