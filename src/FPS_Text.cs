@@ -24,7 +24,7 @@ public class FPS_Text : MonoBehaviour {
             // display two fractional digits (f2 format)
             float fps = accum/frames;
 			string format = System.String.Format("{0:F2} FPS",fps);
-			GetComponent<UnityEngine.UI.Text>().text = "FPS: " + (int) (1f/Time.smoothDeltaTime);
+			GetComponent<UnityEngine.UI.Text>().text = format;
             
 			if(fps < 10) {
 				GetComponent<UnityEngine.UI.Text> ().color = Color.red;

@@ -12,7 +12,7 @@ public class Splash : MonoBehaviour {
 		if (Time.captureFramerate != 0) {
 			starting_frame_rate = Time.captureFramerate;
 		} else {
-			starting_frame_rate = 60;
+			starting_frame_rate = 0;
 		}
 		Time.captureFramerate = 60;
 		QualitySettings.vSyncCount = 0;
@@ -40,6 +40,8 @@ public class Splash : MonoBehaviour {
 			yield return new WaitForEndOfFrame();
 		}
 
+		Time.timeScale = starting_time_scale;
+		Time.captureFramerate = starting_frame_rate;
 		Application.LoadLevel("Admin");
 	}
 }

@@ -61,11 +61,13 @@ public class TouchScriptTest : MonoBehaviour {
 		if (listPrefabs.ContainsKey (id)) {
 			var o = listPrefabs [id];
 			Destroy (o);
+			listPrefabs.Remove (id);
 		}
 		
 		if (listPrefabsOthers.ContainsKey (id)) {
 			var o = listPrefabsOthers [id];
 			Destroy (o);
+			listPrefabsOthers.Remove (id);
 		}
 		
 	}

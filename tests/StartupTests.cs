@@ -16,6 +16,7 @@ public class StartupTests : Scene {
 		Assert.That(((MovieTexture) Find<Splash>().GetComponent<RawImage>().texture).isPlaying && Find<Root>() == null);
 		Run("wait 0.2");
 		Assert.That(Find<Splash>() == null && Find<Root>() != null);
+		Assert.That(Time.captureFramerate, Is.EqualTo(0), "the splash's fixed step ends with it");
 	}
 
 	[Test]
@@ -65,7 +66,7 @@ public class StartupTests : Scene {
 		Load("Admin");
 		Run("wait 1");
 		Text fps = Find<FPS_Text>().GetComponent<Text>();
-		Assert.That(fps.text, Is.EqualTo("FPS: 59"));
+		Assert.That(fps.text, Is.EqualTo("60.00 FPS"));
 		Assert.That(fps.color, Is.EqualTo(Color.green));
 	}
 

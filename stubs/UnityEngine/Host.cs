@@ -91,6 +91,7 @@ namespace UnityEngine {
 			Time.time = Time.unscaledTime = 0;
 			time = unscaledTime = 0;
 			Time.timeScale = 1;
+			Time.captureFramerate = 0;
 			Input.mouseHeld = false;
 			Application.dataPath = dataPath;
 			PlayerPrefs.Forget();

@@ -71,8 +71,8 @@ public class ATouchTrail : MonoBehaviour
 
     if (cachePrefabs.ContainsKey(id))
     {
-      // The entry stays in the cache after the fade, so reusing the same touch id makes Add throw.
       cachePrefabs[id].fadeOutAndDestroy(null);
+      cachePrefabs.Remove(id);
     }
   }
 
