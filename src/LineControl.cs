@@ -34,10 +34,9 @@ public class LineControl : MonoBehaviour
 
   public void taskAddPosListed()
   {
-    foreach (int idx in toBeAdded.Keys)
+    foreach (int id in toBeAdded.Keys)
     {
-      int id = idx;
-      Vector3 pos = toBeAdded[idx];
+      Vector3 pos = toBeAdded[id];
 
       int position_id;
       if (mapIndex.ContainsKey(id))

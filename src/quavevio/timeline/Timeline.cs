@@ -167,7 +167,6 @@ namespace quavevio.timeline {
 
 			KeyFrameData kd = timelineData.ListKeyframes [order];
 			ActionPlayAnimation ac = (ActionPlayAnimation) kd.action;
-			DTAnimationInfo adata =  root.animations[ac.animation_id];
 
 			string packageID = root.getPackageID(ac.animation_id, ac.instance_id);
 			DTAnimation.removeInstance(packageID);

@@ -263,9 +263,7 @@ namespace quavevio.animations.big_bang
 			bgSprite.targetImage.SetNativeSize();
 
 
-			float v = st.sizeAnim.value;
-			v = Utility.range (st.sizeAnim.valueMin , st.sizeAnim.valueMax , st.sizeAnim.valueMax, st.sizeAnim.valueMin,st.sizeAnim.value );
-			sceneCamera.orthographicSize = v;
+			sceneCamera.orthographicSize = Utility.range (st.sizeAnim.valueMin , st.sizeAnim.valueMax , st.sizeAnim.valueMax, st.sizeAnim.valueMin,st.sizeAnim.value );
 
 			root = FindObjectOfType<Root>();
 		}

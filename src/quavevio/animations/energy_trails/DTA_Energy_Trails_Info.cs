@@ -33,8 +33,7 @@ namespace quavevio.animations.energy_trails
         for (int i = 0; i < NumberOfThumbnails; i++)
         {
           // Paths are numbered from 1: ".../images/1" up to ".../images/13".
-          string x = folder_tumbnail_trails + (i + 1);
-          _trailIconsPath.Add(x);
+          _trailIconsPath.Add(folder_tumbnail_trails + (i + 1));
         }
         return _trailIconsPath;
       }
@@ -59,8 +58,7 @@ namespace quavevio.animations.energy_trails
           _trailIconsPathDual = new List<string>();
           for (int i = 0; i < NumberOfThumbnails; i++)
           {
-            string x = folder_tumbnail_trails + (i);
-            _trailIconsPathDual.Add(x);
+            _trailIconsPathDual.Add(folder_tumbnail_trails + i);
           }
         }
 

@@ -39,7 +39,7 @@ namespace quavevio.animation.energy_trails.trial
 
         Texture2D texture = new Texture2D(1,1);
         texture.LoadImage(byteFile);
-        spriteBackgroud.sprite =  Sprite.Create(texture, new Rect(0, 0, (float)texture.width ,  (float)texture.height), new Vector2(0.5f, 0.5f));
+        spriteBackgroud.sprite =  Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
       }
     }
 	
