@@ -28,9 +28,9 @@ namespace quavevio.animations.energy_trails
 		
 		}
 
-		public void fadeOutAndDestroy(System.Action destroyDoneHanlder) {
-			if (destroyDoneHanlder != null && ! isDestroyed) {
-				eventTrailDestroyDone +=  destroyDoneHanlder;
+		public void fadeOutAndDestroy(System.Action destroyDoneHandler) {
+			if (destroyDoneHandler != null && ! isDestroyed) {
+				eventTrailDestroyDone +=  destroyDoneHandler;
 
 			}
 
@@ -47,8 +47,8 @@ namespace quavevio.animations.energy_trails
 			}
 			else {
 				// A repeat call answers only its own handler, at once.
-				if (destroyDoneHanlder != null) {
-					destroyDoneHanlder();
+				if (destroyDoneHandler != null) {
+					destroyDoneHandler();
 				}
 			}
 

@@ -42,9 +42,9 @@ namespace quavevio.ui.settings
             if (settingsItem != null && settingsItem.value != null)
             {
                 // The dialog opens in the folder of the current path.
-                int idx_1 = settingsItem.value.LastIndexOfAny(new[] { '/', '\\' });
-                if (idx_1 >= 0)
-                    openFileDialog.InitialDirectory = settingsItem.value.Substring(0, idx_1);
+                int idx = settingsItem.value.LastIndexOfAny(new[] { '/', '\\' });
+                if (idx >= 0)
+                    openFileDialog.InitialDirectory = settingsItem.value.Substring(0, idx);
             }
 
             openFileDialog.RestoreDirectory = true;

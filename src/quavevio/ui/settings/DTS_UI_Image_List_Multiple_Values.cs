@@ -64,7 +64,7 @@ namespace quavevio.ui.settings
                 it.gameObject.SetActive(true);
         }
 
-        IEnumerator actvateItems()
+        IEnumerator activateItems()
         {
             yield return new WaitForEndOfFrame();
             foreach (DTS_UI_Image_List_Item it in list_ui_items)

@@ -51,9 +51,9 @@ namespace quavevio.ui.settings
             {
                 // The dialog opens in the folder of the current path; with "C:/a/b.mp4" the cut is
                 // at index 4, giving "C:/a".
-                int idx_1 = settingsItem.value.LastIndexOfAny(new[] { '/', '\\' });
-                if (idx_1 >= 0)
-                    openFileDialog.InitialDirectory = settingsItem.value.Substring(0, idx_1);
+                int idx = settingsItem.value.LastIndexOfAny(new[] { '/', '\\' });
+                if (idx >= 0)
+                    openFileDialog.InitialDirectory = settingsItem.value.Substring(0, idx);
             }
 
             openFileDialog.RestoreDirectory = true;
